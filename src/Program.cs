@@ -12,7 +12,8 @@ namespace SolraVia
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
-            Console.WriteLine(CreateForm(args).ShowDialog());
+            using (Form form = CreateForm(args))
+                Console.WriteLine(form.ShowDialog());
         }
 
         public static Form CreateForm(string[] args)
