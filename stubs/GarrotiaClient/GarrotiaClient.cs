@@ -27,7 +27,7 @@ namespace GarrotiaClient
 
         public void UploadFiles(string customerType, string reqId, string taxcode, List<string> filePaths, List<KeyValuePair<string, string>> base64Files, string flag)
         {
-            string folder = Path.Combine("Uploads", taxcode ?? "", reqId);
+            string folder = Path.Combine("Uploads", taxcode, reqId);
             Directory.CreateDirectory(folder);
             foreach (string path in filePaths)
                 File.Copy(path, Path.Combine(folder, Path.GetFileName(path)), true);
