@@ -16,6 +16,10 @@ namespace SolraVia
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                _timer.Dispose();
+            }
             base.Dispose(disposing);
         }
         #region Windows Form Designer generated code
