@@ -172,6 +172,7 @@ namespace SolraVia
                     var pdfStream = new MemoryStream(Convert.FromBase64String(_pdfSigned.base64String));
                     var pdfDocument = PdfDocument.Load(pdfStream);
                     PV_Output.ZoomMode = PdfViewerZoomMode.FitHeight;
+                    PV_Output.Document?.Dispose();
                     PV_Output.Document = pdfDocument;
 
                     // Disabled so the same document cannot be signed again from this window.

@@ -268,6 +268,7 @@ namespace SolraVia
                             var swappedPdf = new MemoryStream(pdfBytes);
                             var document = PdfiumViewer.PdfDocument.Load(swappedPdf);
                             PV_Output.ZoomMode = PdfiumViewer.PdfViewerZoomMode.FitWidth;
+                            PV_Output.Document?.Dispose();
                             PV_Output.Document = document;
                             // Disabled so the signed document cannot be signed a second time from
                             // this window.
@@ -475,6 +476,10 @@ namespace SolraVia
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+            {
+                PV_Output.Document?.Dispose();
+            }
         }
     }
 }

@@ -17,7 +17,7 @@ namespace PdfiumViewer
         FitHeight
     }
 
-    public class PdfDocument
+    public class PdfDocument : IDisposable
     {
         internal Bitmap[] Pages { get; private set; }
 
@@ -46,6 +46,12 @@ namespace PdfiumViewer
                 }
                 return new PdfDocument { Pages = pages };
             }
+        }
+
+        public void Dispose()
+        {
+            foreach (Bitmap page in Pages)
+                page.Dispose();
         }
     }
 
