@@ -26,7 +26,7 @@ namespace SolraVia
         private Mode _mode;
         private bool autoCloseAfterSign = true;
 
-        public frmSignPDF(string customerTytpe, string taxcode, string pdfBase64, string serial, string pdfBase64View = "", Mode mode = Mode.RegistForm, long reqId = 0, object secureString = null, string pkcs7 = "")
+        public frmSignPDF(string customerType, string taxcode, string pdfBase64, string serial, string pdfBase64View = "", Mode mode = Mode.RegistForm, long reqId = 0, object secureString = null, string pkcs7 = "")
         {
             InitializeComponent();
             _pdfBase64 = pdfBase64;
@@ -39,7 +39,7 @@ namespace SolraVia
             }
             _serial = serial;
             this._mode = mode;
-            _customerType = customerTytpe;
+            _customerType = customerType;
             _taxcode = taxcode;
             _reqId = reqId;
             _secureString = secureString;
@@ -65,14 +65,14 @@ namespace SolraVia
                 L_LuuY1.Text = $"- Biên bản chỉ có thể được ký bằng CTS đã đăng ký cấp bù trong lần này. Vui lòng kiểm tra Token trước khi ký số.";
                 L_LuuY2.Text = $"- Sau khi ký số Biên bản bàn giao. CTS sẽ được lưu vào Token của Quý Doanh nghiệp.";
             }
-            loadPDF();
+            LoadPDF();
         }
 
         /// <summary>
         /// Decoding or load errors are shown in a message box and not rethrown, so the form stays
         /// open with no document.
         /// </summary>
-        private void loadPDF()
+        private void LoadPDF()
         {
             try
             {
