@@ -156,7 +156,6 @@ namespace SolraVia
             if (Clipboard.ContainsText())
             {
                 string clipboardText = Clipboard.GetText().Trim();
-                int _;
                 if (clipboardText.Length == 4 && int.TryParse(clipboardText, out _))
                 {
                     // Each assignment fires TextChanged and moves focus on; the final Focus leaves

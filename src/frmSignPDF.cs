@@ -87,12 +87,9 @@ namespace SolraVia
                 B_SIGN.Text = _mode == Mode.RegistForm ? "Đồng ý" : "Cấp phát";
                 if (_mode == Mode.HandOverMinutes)
                 {
-                    string dateString;
                     // Deadline is local today plus 30 days, e.g. the 5th of a 31-day month gives
                     // the 4th of the next month, formatted dd/MM/yyyy.
-                    DateTime date = DateTime.Now;
-                    date = date.AddDays(30);
-                    dateString = date.ToString("dd/MM/yyyy");
+                    string dateString = DateTime.Now.AddDays(30).ToString("dd/MM/yyyy");
 
                     // These texts replace the handover labels set just above whenever allowNoSign
                     // is true.
@@ -227,8 +224,7 @@ namespace SolraVia
                     else
                     {
                         // X and Y depend on the mode: handover uses 170, registration 330.
-                        Model.SignFileModel rs = signpdf.SignPDF(this._pdfBase64, X, Y, 1, _serial);
-                        _pdfSigned = rs;
+                        _pdfSigned = signpdf.SignPDF(this._pdfBase64, X, Y, 1, _serial);
                         if (!string.IsNullOrWhiteSpace(_pdfSigned?.base64String))
                         {
                             if (_mode == Mode.HandOverMinutes)
@@ -266,8 +262,8 @@ namespace SolraVia
                             // Cập nhật PDF mới từ chuỗi base64 đã ký để hiển thị
                             byte[] pdfBytes = Convert.FromBase64String(_pdfSigned.base64String);
                             var swappedPdf = new MemoryStream(pdfBytes);
-                            var document = PdfiumViewer.PdfDocument.Load(swappedPdf);
-                            PV_Output.ZoomMode = PdfiumViewer.PdfViewerZoomMode.FitWidth;
+                            var document = PdfDocument.Load(swappedPdf);
+                            PV_Output.ZoomMode = PdfViewerZoomMode.FitWidth;
                             PV_Output.Document?.Dispose();
                             PV_Output.Document = document;
                             // Disabled so the signed document cannot be signed a second time from
