@@ -61,9 +61,9 @@ namespace SolraVia
             // records.
             if (_mode == Mode.HandOverMinutes)
             {
-                L_Name.Text = $"Biên bản bàn giao";
-                L_LuuY1.Text = $"- Biên bản chỉ có thể được ký bằng CTS đã đăng ký cấp bù trong lần này. Vui lòng kiểm tra Token trước khi ký số.";
-                L_LuuY2.Text = $"- Sau khi ký số Biên bản bàn giao. CTS sẽ được lưu vào Token của Quý Doanh nghiệp.";
+                L_Name.Text = "Biên bản bàn giao";
+                L_LuuY1.Text = "- Biên bản chỉ có thể được ký bằng CTS đã đăng ký cấp bù trong lần này. Vui lòng kiểm tra Token trước khi ký số.";
+                L_LuuY2.Text = "- Sau khi ký số Biên bản bàn giao. CTS sẽ được lưu vào Token của Quý Doanh nghiệp.";
             }
             LoadPDF();
         }
@@ -107,8 +107,7 @@ namespace SolraVia
         /// </summary>
         private bool SignDocument()
         {
-            var rs = MessageBox.Show("Bạn có chắc chắn muốn ký số?", "Xác nhận", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            return rs == DialogResult.Yes;
+            return MessageBox.Show("Bạn có chắc chắn muốn ký số?", "Xác nhận", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
         }
 
         private void B_SIGN_Click(object sender, EventArgs e)
@@ -139,7 +138,7 @@ namespace SolraVia
                         try
                         {
                             UploadFileHelper uploadFileHelper = new UploadFileHelper(_secureString);
-                            uploadFileHelper.UploadFiles(_customerType, $"{_reqId}", _taxcode, new List<string>(), new List<KeyValuePair<string, string>>() { new KeyValuePair<string, string>($"BBBG.pdf", _pdfSigned.base64String) }, "0");
+                            uploadFileHelper.UploadFiles(_customerType, $"{_reqId}", _taxcode, new List<string>(), new List<KeyValuePair<string, string>>() { new KeyValuePair<string, string>("BBBG.pdf", _pdfSigned.base64String) }, "0");
                             isUploadFileSuccess = true;
                         }
                         catch (Exception)
@@ -182,8 +181,7 @@ namespace SolraVia
                         if (isWritedToToken)
                         {
                             waitForm.Close(this);
-                            var dr = MessageBox.Show($"Chữ ký số đã được tạo thành công. Bạn có muốn lưu biên bản bàn giao không?", "Thông báo", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                            if (dr == DialogResult.Yes)
+                            if (MessageBox.Show("Chữ ký số đã được tạo thành công. Bạn có muốn lưu biên bản bàn giao không?", "Thông báo", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                             {
                                 SavePDF();
                             }
@@ -201,8 +199,7 @@ namespace SolraVia
                     else
                     {
                         waitForm.Close(this);
-                        DialogResult dialogResult = MessageBox.Show("Ký số thành công. Bạn có muốn lưu phiếu đăng ký không?", "Thông báo", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        if (dialogResult == DialogResult.Yes)
+                        if (MessageBox.Show("Ký số thành công. Bạn có muốn lưu phiếu đăng ký không?", "Thông báo", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             SavePDF();
                         }
@@ -216,14 +213,14 @@ namespace SolraVia
                 else
                 {
                     waitForm.Close(this);
-                    MessageBox.Show($"Ký thất bại. Vui lòng kiểm tra lại token!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show("Ký thất bại. Vui lòng kiểm tra lại token!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     B_SIGN.Focus();
                 }
             }
             catch (Exception)
             {
                 waitForm.Close(this);
-                MessageBox.Show($"Xảy ra lỗi trong quá trình xử lý. Vui lòng liên hệ tổng đài để được hỗ trợ!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show("Xảy ra lỗi trong quá trình xử lý. Vui lòng liên hệ tổng đài để được hỗ trợ!", "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {
@@ -286,14 +283,12 @@ namespace SolraVia
         {
             try
             {
-                string serial = _serial;
-
                 X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
                 store.Open(OpenFlags.ReadOnly);
                 // Only the CurrentUser personal store is searched, and the first serial match,
                 // ignoring case, is used.
                 X509Certificate2 cert = store.Certificates.Cast<X509Certificate2>()
-                    .FirstOrDefault(c => c.SerialNumber.Equals(serial, StringComparison.OrdinalIgnoreCase));
+                    .FirstOrDefault(c => c.SerialNumber.Equals(_serial, StringComparison.OrdinalIgnoreCase));
                 store.Close();
 
                 if (cert == null)
